@@ -1,0 +1,10 @@
+/// <summary>
+/// Category of a card.
+/// </summary>
+[System.Serializable]
+public enum CardType
+{
+    choice,
+    speed,
+    contextual,
+}
