@@ -157,7 +157,7 @@ public class CardCollection : ScriptableObject
 
                 for (int k = 0; k < cards[i].answers[j].result.impacts.Count; k++)
                 {
-                    if (cards[i].answers[j].result.impacts[k].organ == Organ._None)
+                    if (cards[i].answers[j].result.impacts[k].organ == Organ.none)
                     {
                         Debug.LogError($"[{cards[i].id}:answer[{j}]:result.impact[{k}]] --> impact is none");
                     }

@@ -4,12 +4,6 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
-[Serializable]
-public class CardCollection
-{
-    public List<Card> cards;
-}
-
 public class GameManager : MonoBehaviour
 {
     [SerializeField] private CardCollection collection;
