@@ -8,7 +8,7 @@ while ((line = Console.ReadLine()) != null)
 {
     if (!float.TryParse(line, NumberStyles.Float, CultureInfo.InvariantCulture, out float travel))
     {
-        Console.WriteLine("Type the mouse's horizontal travel in pixels, negative to the left (past 40 either way confirms).");
+        Console.WriteLine("Type the mouse's horizontal travel in pixels, negative to the left (more than 40 either way confirms).");
         continue;
     }
     host.Press(travel);
