@@ -19,6 +19,11 @@ public class Host
     static readonly Color good = new Color(0.2f, 0.8f, 0.2f), mid = new Color(1, 0.6f, 0), bad = new Color(0.9f, 0.1f, 0.1f), inversion = new Color(0.6f, 0.2f, 0.9f);
     const float barHeight = 200, clockWidth = 400, cardX = 400;
 
+    /// <summary>
+    /// The organs the scene shows, one OrganUI each, in screen order.
+    /// </summary>
+    public static readonly Organ[] Organs = { Organ.stomach, Organ.heart, Organ.liver, Organ.bones, Organ.brain };
+
     readonly CardCollection deck, contextualDeck;
     readonly Action<Host> opened;
     readonly Dictionary<Organ, (Image bar, Text status, GameObject marker, Text number)> organs = new Dictionary<Organ, (Image, Text, GameObject, Text)>();
@@ -90,7 +95,7 @@ public class Host
 
         OrganManager organManager = Add<OrganManager>("Organs");
         List<OrganUI> organsUI = new List<OrganUI>();
-        foreach (Organ organ in new[] { Organ.stomach, Organ.heart, Organ.liver, Organ.bones, Organ.brain })
+        foreach (Organ organ in Organs)
         {
             OrganUI organUI = Add<OrganUI>(organ.ToString());
             organUI.type = organ;

@@ -93,7 +93,7 @@ public class GameTests
     }
 
     static string[] Previews(Host host) =>
-        new[] { Organ.stomach, Organ.heart, Organ.liver, Organ.bones, Organ.brain }.Select(host.Preview).ToArray();
+        Host.Organs.Select(host.Preview).ToArray();
 
     [Fact]
     public void Choose_ShowsThenAppliesChoiceAndSpeedResults()
@@ -136,8 +136,7 @@ public class GameTests
     {
         Host host = Play(Card("s1", A("a", "20,-40,-41,-60,-61"), A("b", ",,,,-100"), A("c", "1,,,,")));
         Swipe(host, Left, 3);
-        Organ[] organs = { Organ.stomach, Organ.heart, Organ.liver, Organ.bones, Organ.brain };
-        Assert.Equal(new[] { "100 good", "60 good", "59 mid", "40 mid", "39 bad" }, organs.Select(o => $"{host.Bar(o)} {host.Colour(o)}"));
+        Assert.Equal(new[] { "100 good", "60 good", "59 mid", "40 mid", "39 bad" }, Host.Organs.Select(o => $"{host.Bar(o)} {host.Colour(o)}"));
         Swipe(host, Left);
         Assert.Equal(0, host.Bar(Organ.brain));
     }
