@@ -18,7 +18,7 @@ public class CardCollection : ScriptableObject
 
     public void Load()
     {
-        string[] a = csv.text.Split(new char[] { '\n' });
+        string[] a = csv.text.TrimEnd('\r', '\n').Split(new char[] { '\n' });
 
         string[] organsTypes = a[4].Split(new char[] { '\t' }); //organ types line 5a
 

@@ -27,10 +27,11 @@ public class ImportTests
     [Fact]
     public void Load_ReadsCardsAnswersResultsAndImpactsUnderTheirOrgans()
     {
-        CardCollection collection = Load(
+        string sheet =
             "c1\tA drink?\tcup\tYes\tGulp\tsun\t6\treduction\tliver\t-10\t\t\t\t5\tNo\tThirsty\tcup\t-2\t\t\t\t3\t\t\t\n"
             + "s1\tRun!\tnone\ta\tra\tsun\t1\t\t\t1\t\t\t\t\tb\trb\tsun\t2\t\t\t\t2\t\t\t\tc\trc\tsun\t3\t\t\t\t\t3\t\t"
-            + "\td\trd\tcup\t4\tblind\tbrain\t-7\t\t\t8\t9");
+            + "\td\trd\tcup\t4\tblind\tbrain\t-7\t\t\t8\t9";
+        CardCollection collection = Load(sheet);
 
         Assert.Equal(new[] { "c1", "s1" }, collection.cards.ConvertAll(c => c.id));
         Card choice = collection.cards[0];
@@ -51,6 +52,9 @@ public class ImportTests
         Result d = speed.answers[3].result;
         Assert.Equal(("rd", "cup", 4, StatusType.blind, Organ.brain), (d.description, d.img.name, d.hour, d.status.type, d.status.organ));
         Assert.Equal(new[] { (Organ.brain, -7), (Organ.heart, 8), (Organ.liver, 9) }, d.impacts.ConvertAll(i => (i.organ, i.value)));
+
+        // A sheet saved with a last line break loads the same cards.
+        Assert.Equal(new[] { "c1", "s1" }, Load(sheet + "\r\n").cards.ConvertAll(c => c.id));
     }
 
     [Fact]
