@@ -18,9 +18,9 @@ public class CardCollection : ScriptableObject
 
     public void Load()
     {
-        string[] a = csv.text.TrimEnd('\r', '\n').Split(new char[] { '\n' });
+        string[] lines = csv.text.TrimEnd('\r', '\n').Split(new char[] { '\n' });
 
-        string[] organsTypes = a[4].Split(new char[] { '\t' }); //organ types line 5a
+        string[] organsTypes = lines[4].Split(new char[] { '\t' }); //organ types line 5a
 
         cards.Clear();
 
@@ -28,7 +28,7 @@ public class CardCollection : ScriptableObject
         string debug;
         for (int i = 0; i <= 4; i++)
         {
-            string[] column = a[i].Split(new char[]{ '\t' });
+            string[] column = lines[i].Split(new char[]{ '\t' });
             debug  = $"line[{i}]\n";
             for (int j = 0; j < column.Count(); j++)
             {
@@ -37,14 +37,14 @@ public class CardCollection : ScriptableObject
             Debug.Log(debug);
         }
 
-        for (int i = 5; i < a.Count(); i++) // 6 - 1 per partire dalla 0
+        for (int i = 5; i < lines.Count(); i++) // 6 - 1 per partire dalla 0
         {
-            string[] column = a[i].Split(new char[] { '\t' });
+            string[] column = lines[i].Split(new char[] { '\t' });
 
             List<Answer> answers = new List<Answer>();
 
             debug = "";
-            string[] columnDebug = a[i].Split(new char[] { '\t' });
+            string[] columnDebug = lines[i].Split(new char[] { '\t' });
             debug = $"line[{i}]\n";
             for (int j = 0; j < columnDebug.Count(); j++)
             {
